@@ -1,3 +1,5 @@
+using System.Runtime.InteropServices;
+
 namespace TorteRa
 {
     /// <summary>
@@ -57,6 +59,100 @@ namespace TorteRa
         void OpenEmailTemplate(string strTempleteCont);
         void SearchInOutlookMail(string strSearchKeyword);
         void SearchInOutlookContacts(string strSearchKeyword);
+    }
+
+    /// <summary>
+    /// The plug-in class the research tool creates through COM. It owns one COutlookInterface
+    /// and passes each member on to it.
+    /// </summary>
+    [ComVisible(true), Guid("6B3C2E8A-4F1D-4C7B-9E2A-5D8F1A0C3B71"), ProgId("TorteRa.NewdalroVelOutlook"), ClassInterface(ClassInterfaceType.None)]
+    public class NewdalroVelOutlook : INewdalroVelOutlook2012
+    {
+        private COutlookInterface m_objOutlook = new COutlookInterface();
+
+        //Opening the log in the given folder
+        public bool LoadPlugin(string sPath)
+        {
+            try
+            {
+                m_objOutlook.SetLog(new CPxLog(sPath));
+                return (true);
+            }
+            catch (System.Exception)
+            {
+                return (false);
+            }
+        }
+
+        //Closing the log
+        public bool UnLoadPlugin()
+        {
+            m_objOutlook.SetLog(null);
+            return (true);
+        }
+
+        public int Initialize(int nStatus) { return m_objOutlook.InitializeOutlook(nStatus); }
+        public bool UnInitialize() { return m_objOutlook.UnInitializeOutlook(); }
+        public bool DisplayContact() { return m_objOutlook.DisplayContact(); }
+        public bool MailConfigured() { return m_objOutlook.MailConfigured(); }
+        public bool saveTransferredContact() { return m_objOutlook.saveTransferredContact(); }
+        public bool GetSelectedFolder() { return m_objOutlook.GetSelectedFolder(); }
+        public bool GetActiveContact(int iTemp) { return m_objOutlook.GetActiveContact(iTemp); }
+        public void EmptyOutlookObject(int iType) { m_objOutlook.EmptyOutlookObject(iType); }
+        public bool LocateFolder(string sFolderPath) { return m_objOutlook.LocateFolder(sFolderPath); }
+        public bool SetNotesToOutlook(string sNotes) { return m_objOutlook.SetNotesToOutlook(sNotes); }
+        public bool SetAttachment(string sData, int iLength) { return m_objOutlook.SetAttachment(sData, iLength); }
+        public void GetTheDuplicateEmailItem(int iKey) { m_objOutlook.GetDuplicateEmailItem(iKey); }
+        public void GetTheDuplicateContactItem(int iKey) { m_objOutlook.GetTheDuplicateContactItem(iKey); }
+        public void SetTask(ACTIVITYDATA strActivityData) { m_objOutlook.SetTask(strActivityData); }
+        public void SetDataToOutlook(PLUGINLPDATA lpData) { m_objOutlook.SetDataToOutlook(lpData); }
+        public void SetJournal(ACTIVITYDATA strActivityData) { m_objOutlook.SetJournal(strActivityData); }
+        public void SetAppointment(ACTIVITYDATA strActivityData) { m_objOutlook.SetAppointment(strActivityData); }
+        public void SetCallerApp(int nCallerApp) { m_objOutlook.SetCallerApp(nCallerApp); }
+
+        //A known entry id picks that contact; otherwise the query finds the duplicates
+        public int GetDuplicateRecords(string sQuery, string sEntryId, bool bSeamLess, string sOrigRec)
+        {
+            if (!string.IsNullOrEmpty(sEntryId))
+            {
+                return m_objOutlook.GetContactBasedOnEntryId(sQuery, sEntryId);
+            }
+            return m_objOutlook.GetDuplicateRecords(sQuery, sEntryId, sOrigRec);
+        }
+
+        //Seamless transfers find the duplicates without asking the user
+        public int GetDuplicateRecordsInfo(string sQuery, string sEntryId, bool bSeamLess, string sOrigRec)
+        {
+            if (bSeamLess)
+            {
+                return m_objOutlook.GetDuplicateRecords(sQuery, sEntryId, sOrigRec);
+            }
+            return m_objOutlook.GetDuplicateRecordsInfo(sQuery, sEntryId, sOrigRec);
+        }
+
+        public int GetDuplicateEmailRecords(string sQuery) { return m_objOutlook.GetDuplicateEmailRecords(sQuery); }
+        public int GetSelectedItemType(ref string sSelectedItemType) { return m_objOutlook.GetSelectedItemType(ref sSelectedItemType); }
+        public int GetSelectedContactCount(ref string sMessageClass) { return m_objOutlook.GetSelectedContactCount(ref sMessageClass); }
+        public int GetUserPropertyCount(string sForm, string sFolderPath) { return m_objOutlook.GetUserPropertyCount(sForm, sFolderPath); }
+        public int GetImportableRecordCount() { return m_objOutlook.GetImportableRecordCount(); }
+        public int BringOutlkEmailtoFront(string sData, string sFldrName, int iLength) { return m_objOutlook.BringOutlkEmailtoFront(sData, sFldrName, iLength); }
+        public string GetBody() { return m_objOutlook.GetBody(); }
+        public string GetContactID() { return m_objOutlook.GetContactID(); }
+        public string GetContactName() { return m_objOutlook.GetFullName(); }
+        public string GetCompanyName() { return m_objOutlook.GetCompanyName(); }
+        public string GetAddressStreet() { return m_objOutlook.GetAddressStreet(); }
+        public string LaunchOutlookFolder() { return m_objOutlook.LaunchOutlookFolder(); }
+        public string LocateDefaultFolder() { return m_objOutlook.LocateDefaultFolder(); }
+        public string GetImportableRecords() { return m_objOutlook.GetImportableRecords(); }
+        public string GetDataFromOutlook(int iCapID) { return m_objOutlook.GetDataFromOutlook(iCapID); }
+        public string GetUserFields() { return m_objOutlook.GetUserFields(); }
+        public string GetOutlookEmails(string sData, int iLength) { return m_objOutlook.GetOutlookEmails(sData, iLength); }
+        public string LaunchOutlookFolder_To_Select_Draft() { return m_objOutlook.LaunchOutlookFolder_To_Select_Draft(); }
+        public string GetAllDraft_Subject(string DraftID) { return m_objOutlook.GetAllDraft_Subject(DraftID); }
+        public bool Open_SelectedDraft(string DraftID) { return m_objOutlook.Open_SelectedDraft(DraftID); }
+        public void OpenEmailTemplate(string strTempleteCont) { m_objOutlook.OpenEmailTemplate(strTempleteCont); }
+        public void SearchInOutlookMail(string strSearchKeyword) { m_objOutlook.SearchInOutlookMail(strSearchKeyword); }
+        public void SearchInOutlookContacts(string strSearchKeyword) { m_objOutlook.SearchInOutlookContacts(strSearchKeyword); }
     }
 
     /// <summary>
