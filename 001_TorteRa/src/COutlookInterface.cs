@@ -426,7 +426,7 @@ namespace TorteRa
             string sTemp = m_objContact.Body;
             if (sTemp != null)
             {
-                sTemp += "\\r\\n";
+                sTemp = "\\r\\n" + sTemp;
             }
             sNotes += sTemp;
             // Example: "Met at fair" with body "Old" gives "Met at fair" + "\\r\\n" + "Old", which
@@ -536,9 +536,8 @@ namespace TorteRa
             string sUserFields = null;
             try
             {
-                sForm.TrimEnd();
-                sForm.TrimStart();
-                if (sForm.Length == 0 || sForm == null)
+                sForm = (sForm == null) ? null : sForm.Trim();
+                if (sForm == null || sForm.Length == 0)
                 {
                     m_sContactForm = "IPM.Contact";
                     return (0);
@@ -880,7 +879,7 @@ namespace TorteRa
                     // gender. Any other value leaves it unchanged.
                     case (int)COutlookDictionary.eContactItems.eGender:
                         string sTempVar = sData;
-                        sTempVar.Trim();
+                        sTempVar = sTempVar.Trim();
                         if (sTempVar.CompareTo("Female") == 0 || sTempVar.CompareTo("F") == 0) { m_objContact.Gender = Microsoft.Office.Interop.Outlook.OlGender.olFemale; }
                         else if (sTempVar.CompareTo("Male") == 0 || sTempVar.CompareTo("M") == 0) { m_objContact.Gender = Microsoft.Office.Interop.Outlook.OlGender.olMale; }
                         break;
@@ -993,7 +992,7 @@ namespace TorteRa
                 WriteLog("-- StMlgAdd - CNT MPTY --");
                 return;
             }
-            m_objContact.SelectedMailingAddress.Equals(obj);
+            m_objContact.SelectedMailingAddress = (Microsoft.Office.Interop.Outlook.OlMailingAddress)obj;
         }
         //Method to display contact
         public bool DisplayContact()
@@ -1276,7 +1275,7 @@ namespace TorteRa
                         {
                             return (m_objContact.BusinessAddressCountry);
                         }
-                    case (int)COutlookDictionary.eContactItems.eHomeStreet + 1:
+                    case (int)COutlookDictionary.eContactItems.eHomeStreet:
                         {
                             return (m_objContact.HomeAddressStreet);
                         }
@@ -1307,7 +1306,7 @@ namespace TorteRa
                         }
                     case (int)COutlookDictionary.eContactItems.ePhone3:
                         {
-                            return (m_objContact.HomeTelephoneNumber);
+                            return (m_objContact.Business2TelephoneNumber);
                         }
                     case (int)COutlookDictionary.eContactItems.ePhone4:
                         {
@@ -1798,6 +1797,13 @@ namespace TorteRa
                 Microsoft.Office.Interop.Outlook._Items objItems1 = (Microsoft.Office.Interop.Outlook._Items)m_objItems.Restrict(sQuery);
                 iDupCount = objItems1.Count;
 
+                m_objEmailItems.Clear();
+                int nCount = 0;
+                foreach (Object objContact in objItems1)
+                {
+                    nCount++;
+                    m_objEmailItems.SetDuplicateEmailItem(nCount, objContact);
+                }
                 if (objItems1 != null)
                 {
                     Marshal.FinalReleaseComObject(objItems1);
@@ -1987,6 +1993,8 @@ namespace TorteRa
             try
             {
                 WriteLog("-- GetOutlookEmails--" + sProfileEmail);
+                m_sEmailData = "";
+                m_nMailCnt = 0;
                 Boolean b = false;
                 // m_objNamespace must already be set. If it is not, the call throws and "" is
                 // returned.
