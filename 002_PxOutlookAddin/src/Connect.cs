@@ -241,6 +241,53 @@ namespace PxOutlookAddin
 		{
 		}
 
+		public void OnStartupComplete(ref System.Array custom)
+		{
+			// "16.0.0.0" gives "16": FormatSelectedText picks the ini file by this major version.
+			m_version = applicationObject.Version.Split('.')[0];
+
+			m_strPRoductName = DALROVEL;
+			m_strPRoduct_MenuName = DALROVEL;
+			m_strProduct_ExeName = DALROVEL + ".exe";
+
+			CommandBars commandBars = applicationObject.ActiveExplorer().CommandBars;
+
+			CommandBar toolBar = commandBars.Add(DALROVEL, MsoBarPosition.msoBarTop, false, true);
+
+			toolbarButton = (CommandBarButton)toolBar.Controls.Add(MsoControlType.msoControlButton, System.Type.Missing, System.Type.Missing, System.Type.Missing, true);
+			toolbarButton.Caption = COPYRESEARCH;
+			toolbarButton.Style = MsoButtonStyle.msoButtonIconAndCaption;
+			toolbarButton.Picture = getImage();
+			toolbarButton.Tag = COPYRESEARCH;
+			toolbarButton.Visible = true;
+			toolbarButton.Click += new _CommandBarButtonEvents_ClickEventHandler(OnLRSToolbarButtonClick);
+
+			toolbarButtonExtractEmailId = (CommandBarButton)toolBar.Controls.Add(MsoControlType.msoControlButton, System.Type.Missing, System.Type.Missing, System.Type.Missing, true);
+			toolbarButtonExtractEmailId.Caption = EXTRACTEMAILID;
+			toolbarButtonExtractEmailId.Style = MsoButtonStyle.msoButtonCaption;
+			toolbarButtonExtractEmailId.Tag = EXTRACTEMAILID;
+			toolbarButtonExtractEmailId.Visible = true;
+			toolbarButtonExtractEmailId.Click += new _CommandBarButtonEvents_ClickEventHandler(onExtractEmailIdButtonClick);
+
+			toolBar.Visible = true;
+
+			cmdBar_Menu = (CommandBarPopup)commandBars.ActiveMenuBar.Controls.Add(MsoControlType.msoControlPopup, System.Type.Missing, System.Type.Missing, System.Type.Missing, true);
+			cmdBar_Menu.Caption = m_strPRoduct_MenuName;
+			cmdBar_Menu.Visible = true;
+
+			CopyResearch_CM = (CommandBarButton)cmdBar_Menu.Controls.Add(MsoControlType.msoControlButton, System.Type.Missing, System.Type.Missing, System.Type.Missing, true);
+			CopyResearch_CM.Caption = COPYRESEARCH;
+			CopyResearch_CM.Visible = true;
+			CopyResearch_CM.Click += new _CommandBarButtonEvents_ClickEventHandler(OnLRSToolbarButtonClick);
+
+			ExtractEmailId_CM = (CommandBarButton)cmdBar_Menu.Controls.Add(MsoControlType.msoControlButton, System.Type.Missing, System.Type.Missing, System.Type.Missing, true);
+			ExtractEmailId_CM.Caption = EXTRACTEMAILID;
+			ExtractEmailId_CM.Visible = true;
+			ExtractEmailId_CM.Click += new _CommandBarButtonEvents_ClickEventHandler(onExtractEmailIdButtonClick);
+
+			Inspectors = applicationObject.Inspectors;
+		}
+
 		private void OutlookInspectorWindow_Close()
 		{
 		}

@@ -151,6 +151,34 @@ namespace Microsoft.Office.Interop.Outlook
     public class _Explorer
     {
         private string m_sSearch;
+        private ExplorerWindow m_window;
+
+        public Microsoft.Office.Core.CommandBars CommandBars { get; } = new Microsoft.Office.Core.CommandBars();
+
+        /// <summary>Stand-in only: the text the user selected in the reading pane, copied by Ctrl+C.</summary>
+        public string ReadingPaneSelection { get; set; }
+
+        /// <summary>Stand-in only: the addresses the user selected in a mail's address line, copied by Ctrl+C.</summary>
+        public string AddressLineSelection { get; set; }
+
+        /// <summary>Shows the explorer's window and waits until it is the active window.</summary>
+        public void Activate()
+        {
+            Microsoft.Office.Interop.Outlook.Session.Explorer = (Explorer)this;
+            if (m_window == null)
+            {
+                m_window = new ExplorerWindow(this);
+            }
+            m_window.Show();
+            m_window.Activate();
+            DateTime until = DateTime.Now.AddSeconds(5);
+            while (System.Windows.Forms.Form.ActiveForm != m_window && DateTime.Now < until)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            m_window.Focus();
+        }
 
         public MAPIFolder CurrentFolder { get; set; }
 
