@@ -11,7 +11,7 @@ namespace Microsoft.Office.Core
 
     public delegate void _CommandBarButtonEvents_ClickEventHandler(CommandBarButton Ctrl, ref bool CancelDefault);
 
-    public class CommandBars : IEnumerable
+    public class CommandBars
     {
         private readonly List<CommandBar> m_bars = new List<CommandBar>();
 
@@ -30,8 +30,6 @@ namespace Microsoft.Office.Core
             m_bars.Add(bar);
             return bar;
         }
-
-        public IEnumerator GetEnumerator() { return m_bars.GetEnumerator(); }
     }
 
     public class CommandBar
@@ -44,8 +42,6 @@ namespace Microsoft.Office.Core
     public class CommandBarControls : IEnumerable
     {
         private readonly List<CommandBarControl> m_controls = new List<CommandBarControl>();
-
-        public int Count { get { return m_controls.Count; } }
 
         public CommandBarControl this[object Index] { get { return m_controls[(int)Index - 1]; } }
 

@@ -242,7 +242,7 @@ namespace Microsoft.Office.Interop.Outlook
         public IEnumerator GetEnumerator() { return m_items.GetEnumerator(); }
     }
 
-    public class Inspectors : IEnumerable
+    public class Inspectors
     {
         private readonly List<Inspector> m_inspectors = new List<Inspector>();
 
@@ -251,8 +251,6 @@ namespace Microsoft.Office.Interop.Outlook
         public Inspector this[object Index] { get { return m_inspectors[Convert.ToInt32(Index) - 1]; } }
 
         internal void Add(Inspector inspector) { m_inspectors.Add(inspector); }
-
-        public IEnumerator GetEnumerator() { return m_inspectors.GetEnumerator(); }
     }
 
     public class Inspector

@@ -52,8 +52,6 @@ namespace Microsoft.Office.Interop.Outlook
 
         internal _Folders(MAPIFolder owner) { m_owner = owner; }
 
-        public int Count { get { return m_folders.Count; } }
-
         /// <summary>Type is the OlDefaultFolders kind of the new folder; without it the folder holds its parent's kind.</summary>
         public MAPIFolder Add(string Name, object Type = null)
         {
@@ -170,7 +168,7 @@ namespace Microsoft.Office.Interop.Outlook
     }
 
     /// <summary>
-    /// Reads Outlook's filter text: [Prop] = 'v' (or "v"), &lt;&gt;, AND, OR, NOT and brackets; and the
+    /// Reads Outlook's filter text: [Prop] = 'v' (or "v"), &lt;&gt;, AND, OR and brackets; and the
     /// DASL form @SQL="urn:schemas:httpmail:textdescription" like '%word%'. Text it can't read throws.
     /// </summary>
     internal class FilterParser
@@ -214,11 +212,6 @@ namespace Microsoft.Office.Interop.Outlook
 
         private Func<OutlookItem, bool> Term()
         {
-            if (AcceptWord("NOT"))
-            {
-                Func<OutlookItem, bool> inner = Term();
-                return i => !inner(i);
-            }
             if (Accept("("))
             {
                 Func<OutlookItem, bool> inner = Or();

@@ -303,7 +303,7 @@ namespace Microsoft.Office.Interop.Outlook
         public object Item { get; internal set; }
     }
 
-    public class Recipients : IEnumerable
+    public class Recipients
     {
         private readonly List<Recipient> m_recipients = new List<Recipient>();
 
@@ -317,8 +317,6 @@ namespace Microsoft.Office.Interop.Outlook
             m_recipients.Add(recipient);
             return recipient;
         }
-
-        public IEnumerator GetEnumerator() { return m_recipients.GetEnumerator(); }
     }
 
     public class Recipient
@@ -332,15 +330,8 @@ namespace Microsoft.Office.Interop.Outlook
 
         public int Count { get { return m_properties.Count; } }
 
-        /// <summary>By 1-based position, or by name.</summary>
-        public UserProperty this[object Index]
-        {
-            get
-            {
-                string name = Index as string;
-                return name != null ? m_properties.FirstOrDefault(p => p.Name == name) : m_properties[Convert.ToInt32(Index) - 1];
-            }
-        }
+        /// <summary>By 1-based position.</summary>
+        public UserProperty this[object Index] { get { return m_properties[Convert.ToInt32(Index) - 1]; } }
 
         internal void AddFields(string[] names)
         {
