@@ -92,20 +92,19 @@ namespace Microsoft.Office.Interop.Outlook
 
     public class _NameSpace
     {
-        private readonly MAPIFolder m_store;
         private readonly Dictionary<OlDefaultFolders, MAPIFolder> m_defaults = new Dictionary<OlDefaultFolders, MAPIFolder>();
 
         internal _NameSpace()
         {
-            m_store = new MAPIFolder("Personal Folders", OlItemType.olMailItem, null);
+            MAPIFolder store = new MAPIFolder("Personal Folders", OlItemType.olMailItem, null);
             Folders = new _Folders(null);
-            Folders.Add(m_store);
-            m_defaults[OlDefaultFolders.olFolderInbox] = m_store.Folders.Add("Inbox", OlDefaultFolders.olFolderInbox);
-            m_defaults[OlDefaultFolders.olFolderDrafts] = m_store.Folders.Add("Drafts", OlDefaultFolders.olFolderDrafts);
-            m_defaults[OlDefaultFolders.olFolderContacts] = m_store.Folders.Add("Contacts", OlDefaultFolders.olFolderContacts);
-            m_defaults[OlDefaultFolders.olFolderCalendar] = m_store.Folders.Add("Calendar", OlDefaultFolders.olFolderCalendar);
-            m_defaults[OlDefaultFolders.olFolderTasks] = m_store.Folders.Add("Tasks", OlDefaultFolders.olFolderTasks);
-            m_defaults[OlDefaultFolders.olFolderJournal] = m_store.Folders.Add("Journal", OlDefaultFolders.olFolderJournal);
+            Folders.Add(store);
+            m_defaults[OlDefaultFolders.olFolderInbox] = store.Folders.Add("Inbox", OlDefaultFolders.olFolderInbox);
+            m_defaults[OlDefaultFolders.olFolderDrafts] = store.Folders.Add("Drafts", OlDefaultFolders.olFolderDrafts);
+            m_defaults[OlDefaultFolders.olFolderContacts] = store.Folders.Add("Contacts", OlDefaultFolders.olFolderContacts);
+            m_defaults[OlDefaultFolders.olFolderCalendar] = store.Folders.Add("Calendar", OlDefaultFolders.olFolderCalendar);
+            m_defaults[OlDefaultFolders.olFolderTasks] = store.Folders.Add("Tasks", OlDefaultFolders.olFolderTasks);
+            m_defaults[OlDefaultFolders.olFolderJournal] = store.Folders.Add("Journal", OlDefaultFolders.olFolderJournal);
         }
 
         public _Folders Folders { get; private set; }
