@@ -127,6 +127,10 @@ public class AddinTests : IDisposable
 
         Load(folder, tom);
         Assert.Equal("PostMessage 0x1001 0x803 2 0", Click("Copy Contact"));
+        // The copy puts no text on the clipboard: the selected contact is still copied.
+        m_explorer.ReadingPaneSelection = "";
+        Assert.Equal("PostMessage 0x1001 0x803 2 0", Click("Copy Contact"));
+        Assert.StartsWith("«Full Name»Tom Ray«Full Name»", File.ReadAllText(OutFile));
     }
 
     [Fact]
@@ -177,9 +181,12 @@ public class AddinTests : IDisposable
         m_explorer.ReadingPaneSelection = "ask ann@x.com today";
         Click("Copy Email Id's");
         Assert.Equal("ann@x.com", File.ReadAllText(OutFile).Trim());
+        m_explorer.ReadingPaneSelection = "";
+        Assert.Equal("PostMessage 0x1001 0x803 4 0", Click("Copy Email Id's"));
+        Assert.Equal("", File.ReadAllText(OutFile));
 
         MAPIFolder folder = NewFolder(Folder(OlDefaultFolders.olFolderContacts), "Emails", OlDefaultFolders.olFolderContacts);
-        Load(folder, NewContact(folder, "Ann", "Lee", "ann@x.com"), NewContact(folder, "Tom", "Ray", null), NewContact(folder, "Eve", "Ng", "eve@y.org"));
+        Load(folder, NewContact(folder, "Ann", "Lee", "ann@x.com"), NewContact(folder, "Tom", "Ray", null), NewContact(folder, "Eve", "Ng", "eve@y.org"), mail);
         Assert.Equal("PostMessage 0x1001 0x803 4 0", Click("Copy Email Id's"));
         Assert.Equal(new[] { "ann@x.com", "eve@y.org" }, File.ReadAllLines(OutFile));
     }

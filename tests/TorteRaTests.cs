@@ -298,6 +298,7 @@ public class TorteRaTests
 
         ExportDuplicates dialog = null;
         string[] rows = null;
+        string origRec = null;
         Timer timer = new Timer { Interval = 100 };
         timer.Tick += (sender, e) =>
         {
@@ -306,6 +307,7 @@ public class TorteRaTests
             timer.Stop();
             ListView list = (ListView)dialog.Controls.Find("lvDuplicates", true)[0];
             rows = list.Items.Cast<ListViewItem>().Select(r => string.Join("|", r.SubItems.Cast<ListViewItem.ListViewSubItem>().Take(5).Select(s => s.Text))).ToArray();
+            origRec = dialog.Controls.Find("txtOrigRec", true)[0].Text;
             list.Items[1].Selected = true;
             ((Button)dialog.Controls.Find("btnOK", true)[0]).PerformClick();
         };
@@ -314,7 +316,7 @@ public class TorteRaTests
         Environment.SetEnvironmentVariable("STUB_WINDOW_CLASSES", null);
 
         Assert.Equal(new[] { "Bob|Stone||Acme|bob@x.com", "Rob|Stone||Initech|rob@x.com" }, rows);
-        Assert.Equal("Robert Stone, Initech", dialog.Controls.Find("txtOrigRec", true)[0].Text);
+        Assert.Equal("Robert Stone, Initech", origRec);
         Assert.Equal(2, dialog.m_nRdBtnSelected);
         Assert.Equal(2, dialog.m_nUpdRecNo);
         plugin.GetTheDuplicateContactItem(dialog.m_nUpdRecNo);

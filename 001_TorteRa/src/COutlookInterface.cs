@@ -404,9 +404,11 @@ namespace TorteRa
                 // is caught and reported as "not configured".
                 if (regProfiles.SubKeyCount.Equals(0))
                 {
+                    regProfiles.Close();
                     WriteLog("-- MlCnfg - eMail Not Configured --");
                     return (false);
                 }
+                regProfiles.Close();
                 return (true);
             }
             catch (Exception objException)
@@ -960,7 +962,7 @@ namespace TorteRa
         public void TrimeUserFieldData(ref string sUserFieldData)
         {
             int iLength = sUserFieldData.Length;
-            if (iLength > 20)
+            if (iLength > 50)
             {
                 sUserFieldData = sUserFieldData.Remove(50);
             }
@@ -1742,6 +1744,10 @@ namespace TorteRa
                 HandleErrorMessage(objException, "-- GtDupRec - XCP THROWN --");
                 return (-1);
             }
+            finally
+            {
+                objDupForm.Dispose();
+            }
         }
         //Method to find duplicate with entryId
         public int GetContactBasedOnEntryId(string sQuery, string sEntryId)
@@ -2506,7 +2512,7 @@ namespace TorteRa
 
                 if (m_objMAPIInbox == null)
                 {
-                    m_objInboxApplication = new Microsoft.Office.Interop.Outlook.Application();
+                    m_objInboxApplication = m_objInboxApplication ?? new Microsoft.Office.Interop.Outlook.Application();
                     m_objInboxNamespace = m_objInboxApplication.GetNamespace("MAPI");
                     m_objMAPIInbox = m_objInboxNamespace.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
                 }

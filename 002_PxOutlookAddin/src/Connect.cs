@@ -357,7 +357,7 @@ namespace PxOutlookAddin
 
 					htmltext = tempstr;
 
-					if (workdir != null)
+					if (!string.IsNullOrEmpty(workdir))
 					{
 						File.WriteAllText(templocation, htmltext);
 
@@ -371,7 +371,7 @@ namespace PxOutlookAddin
 					return;
 				}
 
-				if (workdir != null)
+				if (!string.IsNullOrEmpty(workdir))
 				{
 					File.WriteAllText(templocation, outputtext);
 
@@ -395,7 +395,7 @@ namespace PxOutlookAddin
 					string s = objItem.ToString();
 
 					Microsoft.Office.Interop.Outlook.ContactItem contact =
-						(Microsoft.Office.Interop.Outlook.ContactItem)objItem;
+						objItem as Microsoft.Office.Interop.Outlook.ContactItem;
 
 					// Concatenating null adds nothing in C#, so a contact without Email1Address
 					// adds only an empty line. The regex pass below then drops it.
@@ -403,9 +403,12 @@ namespace PxOutlookAddin
 						emailids += (contact.Email1Address + NEWLINE);
 				}
 
-				File.WriteAllText(templocation, emailids);
+				if (!string.IsNullOrEmpty(workdir))
+				{
+					File.WriteAllText(templocation, emailids);
 
-				ExtractEmails(templocation, templocation);
+					ExtractEmails(templocation, templocation);
+				}
 
 				CheckLR_or_lauch(nModetoAction);
 
@@ -424,7 +427,7 @@ namespace PxOutlookAddin
 			// be read directly afterwards.
 			SendKeys.SendWait(@"^(c)");
 
-			string strTxt = null;
+			string strTxt = "";
 
 			// These flags are reset on every copy. FormatSelectedText reads them to tell which
 			// formats the last copy produced.
@@ -490,7 +493,7 @@ namespace PxOutlookAddin
 
 			SendKeys.SendWait(@"^(c)");
 
-			string strTxt = null;
+			string strTxt = "";
 
 			m_bText = false;
 			m_bHtml = false;
@@ -529,7 +532,7 @@ namespace PxOutlookAddin
 
 			string workingdirectory = GetLRRegistryPath("WorkDir");
 
-			if (workingdirectory != null)
+			if (!string.IsNullOrEmpty(workingdirectory))
 			{
 				string templocation = workingdirectory + "LR_OutlookAddin.txt";
 
@@ -961,6 +964,10 @@ namespace PxOutlookAddin
 				catch (System.Exception)
 				{
 					return "";
+				}
+				finally
+				{
+					LR_STD_STD_OpenExeKey.Close();
 				}
 			}
 			else

@@ -1,6 +1,7 @@
 // Stand-in for Outlook's object model (Microsoft.Office.Interop.Outlook): the explorer's window.
 // While it is active, Ctrl+C puts on the clipboard what Outlook copies: text selected in the
-// reading pane as Text, Html and Rtf; addresses selected in a mail's address line as Text alone;
+// reading pane as Text, Html and Rtf (nothing when the pane has the focus and no text is
+// selected); addresses selected in a mail's address line as Text alone;
 // otherwise the selected items as list rows.
 using System.Collections.Generic;
 using System.Net;
@@ -46,6 +47,10 @@ namespace Microsoft.Office.Interop.Outlook
         {
             DataObject data = new DataObject();
             string text = m_explorer.ReadingPaneSelection;
+            if (text == "")
+            {
+                return;
+            }
             if (text != null)
             {
                 data.SetText(text, TextDataFormat.Text);
