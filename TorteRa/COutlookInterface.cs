@@ -2437,7 +2437,7 @@ namespace TorteRa
                 HandleErrorMessage(objException, "-- Open_SelectedDraft - XCP THROWN --");
                 return false;
             }
-        }//Method done
+        }
 
         //Open a new mail from template content
         //Template content holds To, Subject, Body, CC and Attachment
@@ -2500,7 +2500,7 @@ namespace TorteRa
             {
                 HandleErrorMessage(objException, "-- SetTempleteToOutlook - XCP THROWN --");
             }
-        }//Method done
+        }
         
 
         //Search Internal Mails
@@ -2534,7 +2534,7 @@ namespace TorteRa
             {
                 HandleErrorMessage(objException, "-- SearchInOutlook - XCP THROWN --");
             }
-        }// Method Done
+        }
 
         //Search In Contacts
         public void SearchInOutlookContacts(string strSearchKeyword)
@@ -2556,7 +2556,7 @@ namespace TorteRa
             {
                 HandleErrorMessage(objException, "-- SearchInOutlook - XCP THROWN --");
             }
-        }//Method Done
+        }
 
         //Escaping quotes of a value used in an Outlook filter
         private string EscapeFilterValue(string sValue)
