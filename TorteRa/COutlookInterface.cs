@@ -284,7 +284,7 @@ namespace TorteRa
                     return (0);
                 }
 
-                m_objNamespace = (Microsoft.Office.Interop.Outlook._NameSpace)m_objApplication.GetNamespace("MAPI");
+                m_objNamespace = m_objApplication.GetNamespace("MAPI");
                 // Both the namespace and the application are also stored as the "temp" copies, so
                 // GetNamespaceObject and GetApplicationObject return them later.
                 SetNamespaceObject(m_objNamespace);
@@ -1049,8 +1049,7 @@ namespace TorteRa
                 }
                 if (m_objNamespace == null)
                 {
-                    m_objNamespace = (Microsoft.Office.Interop.Outlook._NameSpace)
-                        m_objApplication.GetNamespace("MAPI");
+                    m_objNamespace = m_objApplication.GetNamespace("MAPI");
                     if (m_objNamespace == null)
                     {
                         WriteLog("-- LocFldr - NS MPTY -- ");
@@ -1105,8 +1104,7 @@ namespace TorteRa
             {
                 if (m_objNamespace == null)
                 {
-                    m_objNamespace = (Microsoft.Office.Interop.Outlook._NameSpace)
-                        m_objApplication.GetNamespace("MAPI");
+                    m_objNamespace = m_objApplication.GetNamespace("MAPI");
 
                     if (m_objNamespace == null)
                     {
@@ -1631,7 +1629,7 @@ namespace TorteRa
                 m_objItems = m_objMAPI.Items;
                 // sQuery must be a valid Items.Restrict filter. An invalid one throws and the
                 // method returns -1.
-                objItems = (Microsoft.Office.Interop.Outlook._Items)m_objItems.Restrict(sQuery);
+                objItems = m_objItems.Restrict(sQuery);
                 iDupCount = objItems.Count;
 
                 // Old entries are cleared first so keys always match this search.
@@ -1680,7 +1678,7 @@ namespace TorteRa
                 }
 
                 m_objItems = m_objMAPI.Items;
-                objItems = (Microsoft.Office.Interop.Outlook._Items)m_objItems.Restrict(sQuery);
+                objItems = m_objItems.Restrict(sQuery);
                 iDupCount = objItems.Count;
 
                 m_objContactItems.Clear();
@@ -1800,7 +1798,7 @@ namespace TorteRa
                 }
 
                 m_objItems = m_objMAPI.Items;
-                Microsoft.Office.Interop.Outlook._Items objItems1 = (Microsoft.Office.Interop.Outlook._Items)m_objItems.Restrict(sQuery);
+                Microsoft.Office.Interop.Outlook._Items objItems1 = m_objItems.Restrict(sQuery);
                 iDupCount = objItems1.Count;
 
                 m_objEmailItems.Clear();
@@ -2249,7 +2247,7 @@ namespace TorteRa
                 // cached.
                 if (m_objMAPI_Draft == null)
                 {
-                    m_objMAPI_Draft = (Microsoft.Office.Interop.Outlook.MAPIFolder)objExp.Session.GetFolderFromID(EntryIDFolder, EntryIDStore);
+                    m_objMAPI_Draft = objExp.Session.GetFolderFromID(EntryIDFolder, EntryIDStore);
                 }
 
                 String strFolderPath = "";
@@ -2525,7 +2523,7 @@ namespace TorteRa
                     // early.
                     string strSearchString = "@SQL=" + "\"urn:schemas:httpmail:textdescription\" like '%" + EscapeFilterValue(strSearchKeyword) + "%'";
                     objExpl.Search(strFilterString, Microsoft.Office.Interop.Outlook.OlSearchScope.olSearchScopeAllFolders);
-                    objItems = (Microsoft.Office.Interop.Outlook._Items)(m_objMAPIInbox.Items.Restrict(strSearchString));
+                    objItems = m_objMAPIInbox.Items.Restrict(strSearchString);
                     objExpl.Display();
                     m_objMAPIInbox = null;
                 }
