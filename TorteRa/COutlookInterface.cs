@@ -219,9 +219,8 @@ namespace TorteRa
 
                 }
             }
-            catch (Exception objEx)
+            catch (Exception)
             {
-                string s = objEx.Message;
             }
             return;
         }
@@ -608,8 +607,7 @@ namespace TorteRa
                 WriteLog("-- GtUsrPropCnt - ITM MPTY --");
                 return;
             }
-            Object obj = objItems.Add(sForm);
-            m_objContact = (Microsoft.Office.Interop.Outlook._ContactItem)obj;
+            m_objContact = (Microsoft.Office.Interop.Outlook._ContactItem)objItems.Add(sForm);
             objItems = null;
         }
         //Getter method for Outlook version
@@ -880,10 +878,9 @@ namespace TorteRa
                     // Only the exact, case-sensitive texts "Female", "F", "Male" and "M" set the
                     // gender. Any other value leaves it unchanged.
                     case (int)COutlookDictionary.eContactItems.eGender:
-                        string sTempVar = sData;
-                        sTempVar = sTempVar.Trim();
-                        if (sTempVar.CompareTo("Female") == 0 || sTempVar.CompareTo("F") == 0) { m_objContact.Gender = Microsoft.Office.Interop.Outlook.OlGender.olFemale; }
-                        else if (sTempVar.CompareTo("Male") == 0 || sTempVar.CompareTo("M") == 0) { m_objContact.Gender = Microsoft.Office.Interop.Outlook.OlGender.olMale; }
+                        string sGender = sData.Trim();
+                        if (sGender.CompareTo("Female") == 0 || sGender.CompareTo("F") == 0) { m_objContact.Gender = Microsoft.Office.Interop.Outlook.OlGender.olFemale; }
+                        else if (sGender.CompareTo("Male") == 0 || sGender.CompareTo("M") == 0) { m_objContact.Gender = Microsoft.Office.Interop.Outlook.OlGender.olMale; }
                         break;
 
                     case (int)COutlookDictionary.eContactItems.eBillingInfo:
@@ -1128,8 +1125,7 @@ namespace TorteRa
                     WriteLog("-- LocDefFld - ITM MPTY --");
                     return (null);
                 }
-                Object obj = objItems.Add("IPM.Contact");
-                m_objContact = (Microsoft.Office.Interop.Outlook._ContactItem)obj;
+                m_objContact = (Microsoft.Office.Interop.Outlook._ContactItem)objItems.Add("IPM.Contact");
                 objItems = null;
                 return (m_objMAPI.Name);
             }
@@ -1432,13 +1428,7 @@ namespace TorteRa
                 objApp.MeetingStatus = Microsoft.Office.Interop.Outlook.OlMeetingStatus.olMeeting;
                 object objMessage = System.Reflection.Missing.Value;
                 objApp.Attachments.Add(m_objContact, objMessage, objMessage, objMessage);
-                Microsoft.Office.Interop.Outlook.Links objLinks = null;
                 objApp.Save();
-                if (objLinks != null)
-                {
-                    Marshal.FinalReleaseComObject(objLinks);
-                    objLinks = null;
-                }
                 if (objApp != null)
                 {
                     Marshal.FinalReleaseComObject(objApp);
@@ -1503,13 +1493,7 @@ namespace TorteRa
                 }
                 object objMessage = System.Reflection.Missing.Value;
                 objTask.Attachments.Add(m_objContact, objMessage, objMessage, objMessage);
-                Microsoft.Office.Interop.Outlook.Links objLinks = null;
                 objTask.Save();
-                if (objLinks != null)
-                {
-                    Marshal.FinalReleaseComObject(objLinks);
-                    objLinks = null;
-                }
                 if (objTask != null)
                 {
                     Marshal.FinalReleaseComObject(objTask);
@@ -1569,7 +1553,6 @@ namespace TorteRa
                 }
                 Object objMessage = System.Reflection.Missing.Value;
                 objJournal.Attachments.Add(m_objContact, objMessage, objMessage, objMessage);
-                Microsoft.Office.Interop.Outlook.Links objLinks = null;
                 objJournal.Save();
                 if (objRecipients != null)
                 {
@@ -1580,11 +1563,6 @@ namespace TorteRa
                 {
                     Marshal.FinalReleaseComObject(objRecipient);
                     objRecipient = null;
-                }
-                if (objLinks != null)
-                {
-                    Marshal.FinalReleaseComObject(objLinks);
-                    objLinks = null;
                 }
                 if (objJournal != null)
                 {
@@ -1690,7 +1668,6 @@ namespace TorteRa
                 int iIndex;
                 foreach (Microsoft.Office.Interop.Outlook._ContactItem objContact in objItems)
                 {
-                    iIndex = 0;
                     nCount++;
                     m_objContactItems.SetDuplicateContactItem(nCount, objContact);
                     // Dialog rows are 0-based while dictionary keys are 1-based, so row k shows
@@ -1928,10 +1905,9 @@ namespace TorteRa
             }
             m_objItems = m_objMAPI.Items;
             iCnt = m_objItems.Count;
-            Object objCnt = m_objItems.GetFirst();
             // The cast throws if the folder's first item is not a contact, for example a
             // distribution list.
-            m_objContact = (Microsoft.Office.Interop.Outlook._ContactItem)objCnt;
+            m_objContact = (Microsoft.Office.Interop.Outlook._ContactItem)m_objItems.GetFirst();
             return (iCnt);
         }
         //Method to get Importable records
@@ -1953,8 +1929,7 @@ namespace TorteRa
                 sData += GetDataFromOutlook(i);
                 sData += ",";
             }
-            Object objCnt = m_objItems.GetNext();
-            m_objContact = (Microsoft.Office.Interop.Outlook._ContactItem)objCnt;
+            m_objContact = (Microsoft.Office.Interop.Outlook._ContactItem)m_objItems.GetNext();
             return (sData);
         }
         //Method to get Selected folder
@@ -2031,8 +2006,7 @@ namespace TorteRa
             }
             catch (Exception e)
             {
-                string sglsm = e.Message;
-                WriteLog("-- GetOutlkEmails-Xcption Raised --" + sglsm);
+                WriteLog("-- GetOutlkEmails-Xcption Raised --" + e.Message);
                 return ("");
             }
             m_sEmailData += "»";
@@ -2055,8 +2029,7 @@ namespace TorteRa
             }
             catch (Exception e)
             {
-                string s = e.Message;
-                WriteLog("-- countRootFolders-Xcption Raised --" + s);
+                WriteLog("-- countRootFolders-Xcption Raised --" + e.Message);
                 return false;
             }
             return true;
@@ -2075,7 +2048,6 @@ namespace TorteRa
                 int iTempIndex = 0;
                 int m_nLength = 0;
 
-                iTempIndex = 0;
                 sFolderName = OutlkFolder.Name;
                 m_objItems = OutlkFolder.Items;
 
@@ -2134,8 +2106,7 @@ namespace TorteRa
             }
             catch (Exception ex)
             {
-                string strC = ex.Message;
-                WriteLog("-- IterateOutlkFldrNreadMails-Xcption Raised --" + strC);
+                WriteLog("-- IterateOutlkFldrNreadMails-Xcption Raised --" + ex.Message);
                 return false;
             }
             return true;
@@ -2168,8 +2139,7 @@ namespace TorteRa
             }
             catch (Exception e)
             {
-                string s = e.Message;
-                WriteLog("-- BringOutlkEmailtoFront-Xcption Raised --" + s);
+                WriteLog("-- BringOutlkEmailtoFront-Xcption Raised --" + e.Message);
                 return (0);
             }
             return (1);
@@ -2290,9 +2260,7 @@ namespace TorteRa
                 string stritemNames = "";
                 string strEntryIDDraft = "";
                 string strEntryIDFolder = "";
-                string[] DraftIDs = new String[2];
-
-                DraftIDs = DraftID.Split('»');
+                string[] DraftIDs = DraftID.Split('»');
                 strEntryIDDraft = DraftIDs[0];//EntryIDFolder
                 strEntryIDFolder = DraftIDs[1];//EntryIDStore
 
@@ -2389,7 +2357,6 @@ namespace TorteRa
                 }
 
                 strTempBodyNew = objMailForTemp.Body;
-                iDummyIndex = 0;
                 // Each merge pair is "code|value" and ends with 'Ä'. Text after the last 'Ä' is
                 // ignored.
                 iDummyIndex = DraftID.IndexOf("Ä");
@@ -2400,22 +2367,17 @@ namespace TorteRa
                     //Slitting to get key-value pair
                     //Key-Drafts merge code
                     //Value-Dictionary merg code
-                    string[] strTemp1 = new String[2];
-                    strTemp1 = strTempItemsInfo.Split('|');
+                    string[] strTemp1 = strTempItemsInfo.Split('|');
                     // The business e-mail merge pair also sets the To address of the new mail.
                     if (strTemp1[0] == "«Business Email»")
                     {
                         strTempToRecepient = strTemp1[1];
                     }
 
-                    strTempItemsInfo = "";
-                    strTempItemsInfo = strTempBodyNew;
                     // Every occurrence of the code in the body is replaced. Pairs are applied in
                     // order, so a value that contains a later code is replaced again.
-                    strTempItemsInfo = strTempBodyNew.Replace(strTemp1[0], strTemp1[1]);
+                    strTempBodyNew = strTempBodyNew.Replace(strTemp1[0], strTemp1[1]);
 
-                    strTempBodyNew = "";
-                    strTempBodyNew = strTempItemsInfo;
                     DraftID = DraftID.Substring(iDummyIndex + 1);
                     iDummyIndex = DraftID.IndexOf("Ä");
                 }
@@ -2464,8 +2426,7 @@ namespace TorteRa
                 System.Text.Encoding theEncoding = new System.Text.ASCIIEncoding();
                 byte[] strBodyByteArray = theEncoding.GetBytes(strHtmlBody);
                 String strTemp = m_objApplication.Version;
-                char[] chTemp = new char[] { '.' };
-                String[] strTemp1 = strTemp.Split(chTemp);
+                String[] strTemp1 = strTemp.Split('.');
                 String strOutlk = strTemp1[0];
 
 
