@@ -90,18 +90,18 @@ namespace TorteRa
         /// Sort key for Items.Sort. With descending set to true, the newest mail comes first, so
         /// the 25-mail limit keeps the most recent ones.
         /// </summary>
-        public const string RECIEVED_TIME = "[ReceivedTime]";
+        public const string RECEIVED_TIME = "[ReceivedTime]";
         public const string THREE_DOTS = "...";
         /// <summary>
         /// Maximum number of body characters kept in each mail preview.
         /// </summary>
-        public const int ONE_HUND_FORTY = 140;
+        public const int MAIL_PREVIEW_LENGTH = 140;
         /// <summary>
         /// Maximum number of mails gathered by one GetOutlookEmails walk.
         /// </summary>
-        public const int TWENTY_FIVE = 25;
+        public const int MAX_MAIL_COUNT = 25;
         private Microsoft.Office.Interop.Outlook._Items m_objItems;
-        private Microsoft.Office.Interop.Outlook._Items objItems;
+        private Microsoft.Office.Interop.Outlook._Items m_objRestrictedItems;
         private Microsoft.Office.Interop.Outlook.MAPIFolder m_objMAPI;
         private Microsoft.Office.Interop.Outlook.MAPIFolder m_objMAPIInbox;
         private Microsoft.Office.Interop.Outlook.MAPIFolder m_objMAPI_Draft;
@@ -840,13 +840,13 @@ namespace TorteRa
                     // Categories are appended, not replaced. Existing "A" plus data "B" gives
                     // "A,B".
                     case (int)COutlookDictionary.eContactItems.eCategory:
-                        string sTitle = m_objContact.Categories;
-                        if (sTitle != null)
+                        string sCategories = m_objContact.Categories;
+                        if (sCategories != null)
                         {
-                            sTitle += ",";
+                            sCategories += ",";
                         }
-                        sTitle += sData;
-                        m_objContact.Categories = sTitle;
+                        sCategories += sData;
+                        m_objContact.Categories = sCategories;
                         break;
                     case (int)COutlookDictionary.eContactItems.eReferredBy:
                         m_objContact.ReferredBy = sData;
@@ -956,7 +956,7 @@ namespace TorteRa
             }
         }
         //Method to trim user field data
-        public void TrimeUserFieldData(ref string sUserFieldData)
+        public void TrimUserFieldData(ref string sUserFieldData)
         {
             int iLength = sUserFieldData.Length;
             if (iLength > 50)
@@ -1403,14 +1403,14 @@ namespace TorteRa
                 objApp.ReminderSet = strActivityData.m_bReminder;
                 // Start and end are parsed with en-US rules, so a numeric date is read month
                 // first, whatever the user's locale.
-                DateTime myDate = System.Convert.ToDateTime(
+                DateTime dtStart = System.Convert.ToDateTime(
                 strActivityData.m_sStartDate,
                 System.Globalization.CultureInfo.GetCultureInfo("en-US").DateTimeFormat);
-                objApp.Start = myDate;
-                DateTime myDate1 = System.Convert.ToDateTime(
+                objApp.Start = dtStart;
+                DateTime dtEnd = System.Convert.ToDateTime(
                 strActivityData.m_sEndTime,
                 System.Globalization.CultureInfo.GetCultureInfo("en-US").DateTimeFormat);
-                objApp.End = myDate1;
+                objApp.End = dtEnd;
                 // Only the first non-null address is invited, in the order Email1, Email2, Email3.
                 // With none, the meeting has no attendee.
                 if (m_objContact.Email1Address != null)
@@ -1426,8 +1426,8 @@ namespace TorteRa
                     objApp.Recipients.Add(m_objContact.Email3Address);
                 }
                 objApp.MeetingStatus = Microsoft.Office.Interop.Outlook.OlMeetingStatus.olMeeting;
-                object objMessage = System.Reflection.Missing.Value;
-                objApp.Attachments.Add(m_objContact, objMessage, objMessage, objMessage);
+                object objMissing = System.Reflection.Missing.Value;
+                objApp.Attachments.Add(m_objContact, objMissing, objMissing, objMissing);
                 objApp.Save();
                 if (objApp != null)
                 {
@@ -1491,8 +1491,8 @@ namespace TorteRa
                 {
                     objTask.Recipients.Add(m_objContact.Email3Address);
                 }
-                object objMessage = System.Reflection.Missing.Value;
-                objTask.Attachments.Add(m_objContact, objMessage, objMessage, objMessage);
+                object objMissing = System.Reflection.Missing.Value;
+                objTask.Attachments.Add(m_objContact, objMissing, objMissing, objMissing);
                 objTask.Save();
                 if (objTask != null)
                 {
@@ -1551,8 +1551,8 @@ namespace TorteRa
                 {
                     objJournal.Sensitivity = Microsoft.Office.Interop.Outlook.OlSensitivity.olPrivate;
                 }
-                Object objMessage = System.Reflection.Missing.Value;
-                objJournal.Attachments.Add(m_objContact, objMessage, objMessage, objMessage);
+                Object objMissing = System.Reflection.Missing.Value;
+                objJournal.Attachments.Add(m_objContact, objMissing, objMissing, objMissing);
                 objJournal.Save();
                 if (objRecipients != null)
                 {
@@ -1607,12 +1607,12 @@ namespace TorteRa
                 m_objItems = m_objMAPI.Items;
                 // sQuery must be a valid Items.Restrict filter. An invalid one throws and the
                 // method returns -1.
-                objItems = m_objItems.Restrict(sQuery);
-                iDupCount = objItems.Count;
+                m_objRestrictedItems = m_objItems.Restrict(sQuery);
+                iDupCount = m_objRestrictedItems.Count;
 
                 // Old entries are cleared first so keys always match this search.
                 m_objContactItems.Clear();
-                foreach (Microsoft.Office.Interop.Outlook._ContactItem objContact in objItems)
+                foreach (Microsoft.Office.Interop.Outlook._ContactItem objContact in m_objRestrictedItems)
                 {
                     nCount++;
                     m_objContactItems.SetDuplicateContactItem(nCount, objContact);
@@ -1622,10 +1622,10 @@ namespace TorteRa
                     WriteLog("-- GtDupRec - NO DUPES --");
                     return (iDupCount);
                 }
-                if (objItems != null)
+                if (m_objRestrictedItems != null)
                 {
-                    Marshal.FinalReleaseComObject(objItems);
-                    objItems = null;
+                    Marshal.FinalReleaseComObject(m_objRestrictedItems);
+                    m_objRestrictedItems = null;
                 }
                 return (iDupCount);
             }
@@ -1656,8 +1656,8 @@ namespace TorteRa
                 }
 
                 m_objItems = m_objMAPI.Items;
-                objItems = m_objItems.Restrict(sQuery);
-                iDupCount = objItems.Count;
+                m_objRestrictedItems = m_objItems.Restrict(sQuery);
+                iDupCount = m_objRestrictedItems.Count;
 
                 m_objContactItems.Clear();
                 if (iDupCount == 0)
@@ -1666,7 +1666,7 @@ namespace TorteRa
                     return (iDupCount);
                 }
                 int iIndex;
-                foreach (Microsoft.Office.Interop.Outlook._ContactItem objContact in objItems)
+                foreach (Microsoft.Office.Interop.Outlook._ContactItem objContact in m_objRestrictedItems)
                 {
                     nCount++;
                     m_objContactItems.SetDuplicateContactItem(nCount, objContact);
@@ -1689,26 +1689,26 @@ namespace TorteRa
                 objDupForm.Select();
                 objDupForm.TopMost = true;
 
-                IntPtr myHandle;
+                IntPtr hParentWnd;
                 // Condition for different searching parent
                 if (GetCallerApp() == (int)eCallerApp.eLRPRO)
                 {
-                    myHandle = FindWindow("LeadResearcherWndClass", null);
+                    hParentWnd = FindWindow("LeadResearcherWndClass", null);
                 }
                 else if (GetCallerApp() == (int)eCallerApp.eLRS)
                 {
-                    myHandle = FindWindow("AccountResearcherWndClass", null);
+                    hParentWnd = FindWindow("AccountResearcherWndClass", null);
                 }
                 else
                 {
-                    myHandle = FindWindow("LeadGrabberStandardClass", null);
+                    hParentWnd = FindWindow("LeadGrabberStandardClass", null);
                 }
-                objDupForm.ShowDialog(new WindowParent(myHandle));
+                objDupForm.ShowDialog(new WindowParent(hParentWnd));
 
-                if (objItems != null)
+                if (m_objRestrictedItems != null)
                 {
-                    Marshal.FinalReleaseComObject(objItems);
-                    objItems = null;
+                    Marshal.FinalReleaseComObject(m_objRestrictedItems);
+                    m_objRestrictedItems = null;
                 }
                 //Sending to pxadmin.dll : 10-Replace eAll(1) and if user selects contact(2-Index) to replace
                 iDupCount = Int32.Parse(objDupForm.m_nRdBtnSelected.ToString() + objDupForm.m_nUpdRecNo.ToString());
@@ -1775,20 +1775,20 @@ namespace TorteRa
                 }
 
                 m_objItems = m_objMAPI.Items;
-                Microsoft.Office.Interop.Outlook._Items objItems1 = m_objItems.Restrict(sQuery);
-                iDupCount = objItems1.Count;
+                Microsoft.Office.Interop.Outlook._Items objEmailItems = m_objItems.Restrict(sQuery);
+                iDupCount = objEmailItems.Count;
 
                 m_objEmailItems.Clear();
                 int nCount = 0;
-                foreach (Object objContact in objItems1)
+                foreach (Object objContact in objEmailItems)
                 {
                     nCount++;
                     m_objEmailItems.SetDuplicateEmailItem(nCount, objContact);
                 }
-                if (objItems1 != null)
+                if (objEmailItems != null)
                 {
-                    Marshal.FinalReleaseComObject(objItems1);
-                    objItems1 = null;
+                    Marshal.FinalReleaseComObject(objEmailItems);
+                    objEmailItems = null;
                 }
                 return (iDupCount);
             }
@@ -2044,9 +2044,9 @@ namespace TorteRa
                 string strSubject = "";
                 string strBody = "";
                 string strEntryId = "";
-                string iMessageString = "";
-                int iTempIndex = 0;
-                int m_nLength = 0;
+                string sMessageString = "";
+                int nCutLength = 0;
+                int nBodyLength = 0;
 
                 sFolderName = OutlkFolder.Name;
                 m_objItems = OutlkFolder.Items;
@@ -2054,10 +2054,10 @@ namespace TorteRa
                 // If folder contains mail items
                 if (OutlkFolder.DefaultItemType == Microsoft.Office.Interop.Outlook.OlItemType.olMailItem)
                 {
-                    m_objItems.Sort(RECIEVED_TIME, true);
-                    foreach (Microsoft.Office.Interop.Outlook._MailItem col1 in m_objItems)
+                    m_objItems.Sort(RECEIVED_TIME, true);
+                    foreach (Microsoft.Office.Interop.Outlook._MailItem objMail in m_objItems)
                     {
-                        strSender = col1.SenderEmailAddress;
+                        strSender = objMail.SenderEmailAddress;
                         // A null sender address, as on some items, throws here, and that ends this
                         // folder's scan.
                         strSender = strSender.ToLower();
@@ -2065,17 +2065,17 @@ namespace TorteRa
 
                         if (strSender.CompareTo(sProfileEmail) == 0)
                         {
-                            strSubject = col1.Subject;
-                            strEntryId = col1.EntryID;
-                            strBody = col1.Body;
-                            m_nLength = strBody.Length;
+                            strSubject = objMail.Subject;
+                            strEntryId = objMail.EntryID;
+                            strBody = objMail.Body;
+                            nBodyLength = strBody.Length;
 
                             // A 200-character body keeps its first 140 characters, and "..." is
                             // added, giving 143. Shorter bodies also get "...".
-                            if (m_nLength > ONE_HUND_FORTY)
+                            if (nBodyLength > MAIL_PREVIEW_LENGTH)
                             {
-                                iTempIndex = m_nLength - ONE_HUND_FORTY;
-                                strBody = strBody.Remove(ONE_HUND_FORTY, iTempIndex);
+                                nCutLength = nBodyLength - MAIL_PREVIEW_LENGTH;
+                                strBody = strBody.Remove(MAIL_PREVIEW_LENGTH, nCutLength);
                             }
 
                             strBody += THREE_DOTS;
@@ -2083,18 +2083,18 @@ namespace TorteRa
                             // Record layout is subject«entryID«folder«preview. The text is not
                             // escaped, so a '«' or '»' inside a subject or body would split the
                             // fields differently when parsed.
-                            iMessageString = strSubject + "«" +
+                            sMessageString = strSubject + "«" +
                                 strEntryId + "«" +
                                 sFolderName + "«" +
                                 strBody;
 
-                            if (TWENTY_FIVE == m_nMailCnt)
+                            if (MAX_MAIL_COUNT == m_nMailCnt)
                             {
                                 break;
                             }
 
-                            m_sEmailData = m_sEmailData + "»" + iMessageString;
-                            iMessageString = "";
+                            m_sEmailData = m_sEmailData + "»" + sMessageString;
+                            sMessageString = "";
                             m_nMailCnt++;
                         }
                     }
@@ -2258,16 +2258,16 @@ namespace TorteRa
             try
             {
                 string stritemNames = "";
-                string strEntryIDDraft = "";
                 string strEntryIDFolder = "";
+                string strEntryIDStore = "";
                 string[] DraftIDs = DraftID.Split('»');
-                strEntryIDDraft = DraftIDs[0];//EntryIDFolder
-                strEntryIDFolder = DraftIDs[1];//EntryIDStore
+                strEntryIDFolder = DraftIDs[0];
+                strEntryIDStore = DraftIDs[1];
 
 
                 if (m_objMAPI_Draft == null)
                 {
-                    GetSelectedFolder_For_Draft(strEntryIDDraft, strEntryIDFolder);
+                    GetSelectedFolder_For_Draft(strEntryIDFolder, strEntryIDStore);
                     if (m_objMAPI_Draft == null)
                     {
                         WriteLog("-- GtDraft_Subj - APP MPTY --");
@@ -2282,11 +2282,11 @@ namespace TorteRa
                 }
                 if (m_objMAPI_Draft.DefaultItemType == Microsoft.Office.Interop.Outlook.OlItemType.olMailItem)
                 {
-                    foreach (Microsoft.Office.Interop.Outlook._MailItem col1 in m_objItems)
+                    foreach (Microsoft.Office.Interop.Outlook._MailItem objMail in m_objItems)
                     {
-                        stritemNames += col1.Subject;
+                        stritemNames += objMail.Subject;
                         stritemNames += "||";
-                        stritemNames += col1.EntryID;
+                        stritemNames += objMail.EntryID;
                         stritemNames += "»";
                     }
                 }
@@ -2304,13 +2304,13 @@ namespace TorteRa
         {
             try
             {
-                int iDummyIndex = 0;
+                int iSeparatorIndex = 0;
                 string strTempBodyNew = "";
                 string strTempItemsInfo = "";
                 string strTempToRecepient = "";
-                iDummyIndex = DraftID.IndexOf("$$");
+                iSeparatorIndex = DraftID.IndexOf("$$");
                 //ENID,EAID-$$TemplateOn-EmailSelectedUser-SeparatorOn-MergeCode
-                if (iDummyIndex == -1)
+                if (iSeparatorIndex == -1)
                 {
                     Microsoft.Office.Interop.Outlook.Explorer objExp = null;
                     objExp = m_objApplication.ActiveExplorer();
@@ -2319,23 +2319,23 @@ namespace TorteRa
                         WriteLog("-- OpenSel_Draft - Explorer MPTY --");
                         return (false);
                     }
-                    Microsoft.Office.Interop.Outlook._MailItem objMailItem3 = null;
+                    Microsoft.Office.Interop.Outlook._MailItem objMailItem = null;
 
-                    objMailItem3 = (Microsoft.Office.Interop.Outlook._MailItem)objExp.Session.GetItemFromID(DraftID, null);
-                    if (objMailItem3 == null)
+                    objMailItem = (Microsoft.Office.Interop.Outlook._MailItem)objExp.Session.GetItemFromID(DraftID, null);
+                    if (objMailItem == null)
                     {
                         WriteLog("-- OpenSel_Draft - Mail item MPTY --");
                         return (false);
                     }
-                    objMailItem3.Display(false);
+                    objMailItem.Display(false);
                     objExp = null;
                     return (true);
                 }
 
                 string strDraftEntId = "";
 
-                strDraftEntId = DraftID.Substring(0, iDummyIndex);
-                DraftID = DraftID.Substring(iDummyIndex + 2);
+                strDraftEntId = DraftID.Substring(0, iSeparatorIndex);
+                DraftID = DraftID.Substring(iSeparatorIndex + 2);
                 
                 //Getting Drfat object directly from enti for temp
                 Microsoft.Office.Interop.Outlook.Explorer objExpForTemp = null;
@@ -2359,27 +2359,27 @@ namespace TorteRa
                 strTempBodyNew = objMailForTemp.Body;
                 // Each merge pair is "code|value" and ends with 'Ä'. Text after the last 'Ä' is
                 // ignored.
-                iDummyIndex = DraftID.IndexOf("Ä");
-                while (iDummyIndex != -1)
+                iSeparatorIndex = DraftID.IndexOf("Ä");
+                while (iSeparatorIndex != -1)
                 {
-                    strTempItemsInfo = DraftID.Substring(0, iDummyIndex);
+                    strTempItemsInfo = DraftID.Substring(0, iSeparatorIndex);
                     
                     //Slitting to get key-value pair
                     //Key-Drafts merge code
                     //Value-Dictionary merg code
-                    string[] strTemp1 = strTempItemsInfo.Split('|');
+                    string[] strMergePair = strTempItemsInfo.Split('|');
                     // The business e-mail merge pair also sets the To address of the new mail.
-                    if (strTemp1[0] == "«Business Email»")
+                    if (strMergePair[0] == "«Business Email»")
                     {
-                        strTempToRecepient = strTemp1[1];
+                        strTempToRecepient = strMergePair[1];
                     }
 
                     // Every occurrence of the code in the body is replaced. Pairs are applied in
                     // order, so a value that contains a later code is replaced again.
-                    strTempBodyNew = strTempBodyNew.Replace(strTemp1[0], strTemp1[1]);
+                    strTempBodyNew = strTempBodyNew.Replace(strMergePair[0], strMergePair[1]);
 
-                    DraftID = DraftID.Substring(iDummyIndex + 1);
-                    iDummyIndex = DraftID.IndexOf("Ä");
+                    DraftID = DraftID.Substring(iSeparatorIndex + 1);
+                    iSeparatorIndex = DraftID.IndexOf("Ä");
                 }
                //Creating New email object and Copying Draft object and Templeted content data into it
                //Reason for this coding to set data is because we are merging templete body content to Draft object
@@ -2425,15 +2425,15 @@ namespace TorteRa
                 // RTF path below.
                 System.Text.Encoding theEncoding = new System.Text.ASCIIEncoding();
                 byte[] strBodyByteArray = theEncoding.GetBytes(strHtmlBody);
-                String strTemp = m_objApplication.Version;
-                String[] strTemp1 = strTemp.Split('.');
-                String strOutlk = strTemp1[0];
+                String strVersion = m_objApplication.Version;
+                String[] strVersionParts = strVersion.Split('.');
+                String strMajorVersion = strVersionParts[0];
 
 
                 // The major version decides the body format. "15.0.x" and later get HTMLBody,
                 // while "14.0.x" gets the ASCII bytes as RTFBody.
-                int nTemp = Convert.ToInt32(strOutlk);
-                if (nTemp >= 15) //Office 2013 and later
+                int nMajorVersion = Convert.ToInt32(strMajorVersion);
+                if (nMajorVersion >= 15) //Office 2013 and later
                 {
                     objEmail.HTMLBody = strHtmlBody;
                 }
@@ -2448,9 +2448,9 @@ namespace TorteRa
                     string sDisplayName = "Attachment";
                     // The position is just past the body text, so the attachment appears after it.
                     // An empty path skips attaching.
-                    object icount = objEmail.Body.Length + 1;
-                    int nPosition = 1;
-                    objEmail.Attachments.Add(strAttachment, nPosition, icount, sDisplayName);
+                    object objPosition = objEmail.Body.Length + 1;
+                    int nType = (int)Microsoft.Office.Interop.Outlook.OlAttachmentType.olByValue;
+                    objEmail.Attachments.Add(strAttachment, nType, objPosition, sDisplayName);
                 }
 
                 objEmail.Display(false);
@@ -2484,7 +2484,7 @@ namespace TorteRa
                     // early.
                     string strSearchString = "@SQL=" + "\"urn:schemas:httpmail:textdescription\" like '%" + EscapeFilterValue(strSearchKeyword) + "%'";
                     objExpl.Search(strFilterString, Microsoft.Office.Interop.Outlook.OlSearchScope.olSearchScopeAllFolders);
-                    objItems = m_objMAPIInbox.Items.Restrict(strSearchString);
+                    m_objRestrictedItems = m_objMAPIInbox.Items.Restrict(strSearchString);
                     objExpl.Display();
                     m_objMAPIInbox = null;
                 }
