@@ -120,9 +120,9 @@ namespace PxOutlookAddin
 
 
 
-		private String m_strPRoductName ;
+		private String m_strProductName ;
 
-		private String m_strPRoduct_MenuName;
+		private String m_strProduct_MenuName;
 
 		private String m_strProduct_ExeName;
 
@@ -246,8 +246,8 @@ namespace PxOutlookAddin
 			// "16.0.0.0" gives "16": FormatSelectedText picks the ini file by this major version.
 			m_version = applicationObject.Version.Split('.')[0];
 
-			m_strPRoductName = DALROVEL;
-			m_strPRoduct_MenuName = DALROVEL;
+			m_strProductName = DALROVEL;
+			m_strProduct_MenuName = DALROVEL;
 			m_strProduct_ExeName = DALROVEL + ".exe";
 
 			CommandBars commandBars = applicationObject.ActiveExplorer().CommandBars;
@@ -272,7 +272,7 @@ namespace PxOutlookAddin
 			toolBar.Visible = true;
 
 			cmdBar_Menu = (CommandBarPopup)commandBars.ActiveMenuBar.Controls.Add(MsoControlType.msoControlPopup, System.Type.Missing, System.Type.Missing, System.Type.Missing, true);
-			cmdBar_Menu.Caption = m_strPRoduct_MenuName;
+			cmdBar_Menu.Caption = m_strProduct_MenuName;
 			cmdBar_Menu.Visible = true;
 
 			CopyResearch_CM = (CommandBarButton)cmdBar_Menu.Controls.Add(MsoControlType.msoControlButton, System.Type.Missing, System.Type.Missing, System.Type.Missing, true);
@@ -334,7 +334,7 @@ namespace PxOutlookAddin
 		{
 			string workdir = GetLRRegistryPath("WorkDir");
 			string templocation = workdir + "LR_OutlookAddin.txt";
-			string htmltext = null;
+			string bodytext = null;
 			int nModetoAction = (int)eSelectedItemType.eExtractEmailId;
 
 			// Outlook selections are 1-based collections. This throws if nothing is selected.
@@ -351,22 +351,18 @@ namespace PxOutlookAddin
 				// used as the source of addresses instead.
 				if (outputtext.IndexOf(@"From	Subject	Received	Size	Categories") > -1 || outputtext.IndexOf(@"To	Subject	Sent	Size	Categories") > -1)
 				{
-					Microsoft.Office.Interop.Outlook.MailItem tempmail = (Microsoft.Office.Interop.Outlook.MailItem)selectedItem;
-
-					string tempstr = tempmail.Body;
-
-					htmltext = tempstr;
+					bodytext = ((Microsoft.Office.Interop.Outlook.MailItem)selectedItem).Body;
 
 					if (!string.IsNullOrEmpty(workdir))
 					{
-						File.WriteAllText(templocation, htmltext);
+						File.WriteAllText(templocation, bodytext);
 
 						// The same path is passed as input and output. This works because
 						// ExtractEmails reads the whole file before it overwrites it.
 						ExtractEmails(templocation, templocation);
 					}
 
-					CheckLR_or_lauch(nModetoAction);
+					CheckLR_or_launch(nModetoAction);
 
 					return;
 				}
@@ -378,7 +374,7 @@ namespace PxOutlookAddin
 					ExtractEmails(templocation, templocation);
 				}
 
-				CheckLR_or_lauch(nModetoAction);
+				CheckLR_or_launch(nModetoAction);
 
 				return;
 			}
@@ -391,8 +387,6 @@ namespace PxOutlookAddin
 				for (int cnt = 1; cnt <= nCount; cnt++)
 				{
 					object objItem = applicationObject.ActiveExplorer().Selection[cnt];
-
-					string s = objItem.ToString();
 
 					Microsoft.Office.Interop.Outlook.ContactItem contact =
 						objItem as Microsoft.Office.Interop.Outlook.ContactItem;
@@ -410,7 +404,7 @@ namespace PxOutlookAddin
 					ExtractEmails(templocation, templocation);
 				}
 
-				CheckLR_or_lauch(nModetoAction);
+				CheckLR_or_launch(nModetoAction);
 
 				return;
 			}
@@ -522,13 +516,13 @@ namespace PxOutlookAddin
 
 			Clipboard.Clear();
 
-			string templef = null;
+			string formattedtext = null;
 
 			int nModetoAction = 0;
 
 			// nMode comes back by reference and is sent to the research application with the
 			// message.
-			templef = FormatSelectedText(strTxt, ref nModetoAction);
+			formattedtext = FormatSelectedText(strTxt, ref nModetoAction);
 
 			string workingdirectory = GetLRRegistryPath("WorkDir");
 
@@ -536,10 +530,10 @@ namespace PxOutlookAddin
 			{
 				string templocation = workingdirectory + "LR_OutlookAddin.txt";
 
-				File.WriteAllText(templocation, templef);
+				File.WriteAllText(templocation, formattedtext);
 			}
 
-			CheckLR_or_lauch(nModetoAction);
+			CheckLR_or_launch(nModetoAction);
 		}
 
 		/// <summary>
@@ -547,7 +541,7 @@ namespace PxOutlookAddin
 		/// be launched, no message is posted. It is only brought forward, so the new instance has
 		/// to pick up the file on its own.
 		/// </summary>
-		private void CheckLR_or_lauch(int nEnumToAction)
+		private void CheckLR_or_launch(int nEnumToAction)
 		{
 			String strInstallPath = null;
 			m_windowHandle = IntPtr.Zero;
@@ -568,7 +562,7 @@ namespace PxOutlookAddin
 
 					if (!bSuccess)
 					{
-						MessageBox.Show("Failed to launch " + m_strPRoductName);
+						MessageBox.Show("Failed to launch " + m_strProductName);
 
 						return;
 					}
@@ -583,7 +577,7 @@ namespace PxOutlookAddin
 				}
 				else
 				{
-					MessageBox.Show("Install " + m_strPRoductName + " and try again.");
+					MessageBox.Show("Install " + m_strProductName + " and try again.");
 				}
 			}
 			else
@@ -611,7 +605,7 @@ namespace PxOutlookAddin
 			// looks for.
 			if (strSelected.IndexOf(@"From	Subject	Received	Size	Categories") > -1 || strSelected.IndexOf(@"To	Subject	Sent	Size	Categories") > -1)
 			{
-				MessageBox.Show("Select any contact to process", m_strPRoductName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				MessageBox.Show("Select any contact to process", m_strProductName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 
 				return null;
 			}
@@ -622,8 +616,6 @@ namespace PxOutlookAddin
 			{
 				object objItem = applicationObject.ActiveExplorer().Selection[i];
 
-				string s = objItem.ToString();
-
 				if (objItem is Microsoft.Office.Interop.Outlook.MailItem)
 				{
 					// Only a copy that produced plain text, HTML and RTF at once is taken as text
@@ -631,10 +623,10 @@ namespace PxOutlookAddin
 					// becomes eText.
 					if (m_bText && m_bHtml && m_bRtf)
 					{
-						Microsoft.Office.Interop.Outlook.MailItem contact =
+						Microsoft.Office.Interop.Outlook.MailItem mail =
 							(Microsoft.Office.Interop.Outlook.MailItem)objItem;
 
-						string selectedEmailaddr = contact.SenderEmailAddress;
+						string selectedEmailaddr = mail.SenderEmailAddress;
 
 						strSelected = (strSelected + NEWLINE + selectedEmailaddr);
 
@@ -658,7 +650,7 @@ namespace PxOutlookAddin
 					string s_company = "";
 
 					Microsoft.Office.Interop.Outlook.MAPIFolder contacts_folder = null;
-					Microsoft.Office.Interop.Outlook.ContactItem contact2 = null;
+					Microsoft.Office.Interop.Outlook.ContactItem foundContact = null;
 					Microsoft.Office.Interop.Outlook.Items objItems = null;
 
 					contacts_folder = applicationObject.ActiveExplorer().
@@ -669,7 +661,7 @@ namespace PxOutlookAddin
 
 					foreach (string email in array_Emails)
 					{
-						contact2 = (Microsoft.Office.Interop.Outlook.ContactItem)null;
+						foundContact = null;
 
 						string _email = email.Replace("'", "");
 
@@ -701,16 +693,16 @@ namespace PxOutlookAddin
 
 						// Email1, then Email2, then Email3 are tried, so a contact found through
 						// an earlier slot wins.
-						if (contact2 == null)
-							contact2 = (Microsoft.Office.Interop.Outlook.ContactItem)objItems.Find("[Email1Address]=" + _email);
+						if (foundContact == null)
+							foundContact = (Microsoft.Office.Interop.Outlook.ContactItem)objItems.Find("[Email1Address]=" + _email);
 
-						if (contact2 == null)
-							contact2 = (Microsoft.Office.Interop.Outlook.ContactItem)objItems.Find("[Email2Address]=" + _email);
+						if (foundContact == null)
+							foundContact = (Microsoft.Office.Interop.Outlook.ContactItem)objItems.Find("[Email2Address]=" + _email);
 
-						if (contact2 == null)
-							contact2 = (Microsoft.Office.Interop.Outlook.ContactItem)objItems.Find("[Email3Address]=" + _email);
+						if (foundContact == null)
+							foundContact = (Microsoft.Office.Interop.Outlook.ContactItem)objItems.Find("[Email3Address]=" + _email);
 
-						if (contact2 != null)
+						if (foundContact != null)
 						{
 							string strProfileIni = GetLRRegistryPath("InstallPath");
 
@@ -726,22 +718,22 @@ namespace PxOutlookAddin
 							INI.IniFileName ProfileIni = new INI.IniFileName(strProfileIni);
 							string[] getsection = ProfileIni.GetSectionNames();
 
-							strRes = strRes + FULLNAME_ETAG + contact2.FullName + FULLNAME_ETAG + NEWLINE;
-							strRes = strRes + COMPANY_ETAG + contact2.CompanyName + COMPANY_ETAG + NEWLINE;
-							strRes = strRes + B_TITLE_ETAG + contact2.JobTitle + B_TITLE_ETAG + NEWLINE;
-							strRes = strRes + WEBSITE + contact2.WebPage + WEBSITE + NEWLINE;
-							strRes = strRes + B_EMAILADDR_ETAG + contact2.Email1Address + B_EMAILADDR_ETAG + NEWLINE;
-							strRes = strRes + B_ADDRESS_ETAG + contact2.BusinessAddress + B_ADDRESS_ETAG + NEWLINE;
-							strRes = strRes + CITY_ETAG + contact2.BusinessAddressCity + CITY_ETAG + NEWLINE;
-							strRes = strRes + COUNTRY_ETAG + contact2.BusinessAddressCountry + COUNTRY_ETAG + NEWLINE;
-							strRes = strRes + STATE_ETAG + contact2.BusinessAddressState + STATE_ETAG + NEWLINE;
-							strRes = strRes + ZIP_ETAG + contact2.BusinessAddressPostalCode + ZIP_ETAG + NEWLINE;
-							strRes = strRes + PHONENUMBER_ETAG + contact2.BusinessTelephoneNumber + PHONENUMBER_ETAG + NEWLINE;
-							strRes = strRes + DIRECTPHONE_ETAG + contact2.HomeTelephoneNumber + DIRECTPHONE_ETAG + NEWLINE;
-							strRes = strRes + PERSONALEMAIL_ETAG + contact2.Email2Address + PERSONALEMAIL_ETAG + NEWLINE;
-							strRes = strRes + B_MOBILENUMBER_ETAG + contact2.MobileTelephoneNumber + B_MOBILENUMBER_ETAG + NEWLINE;
-							strRes = strRes + B_FAX_ETAG + contact2.BusinessFaxNumber + B_FAX_ETAG + NEWLINE;
-							strRes = strRes + B_RECORDID_ETAG + contact2.EntryID + B_RECORDID_ETAG + NEWLINE;
+							strRes = strRes + FULLNAME_ETAG + foundContact.FullName + FULLNAME_ETAG + NEWLINE;
+							strRes = strRes + COMPANY_ETAG + foundContact.CompanyName + COMPANY_ETAG + NEWLINE;
+							strRes = strRes + B_TITLE_ETAG + foundContact.JobTitle + B_TITLE_ETAG + NEWLINE;
+							strRes = strRes + WEBSITE + foundContact.WebPage + WEBSITE + NEWLINE;
+							strRes = strRes + B_EMAILADDR_ETAG + foundContact.Email1Address + B_EMAILADDR_ETAG + NEWLINE;
+							strRes = strRes + B_ADDRESS_ETAG + foundContact.BusinessAddress + B_ADDRESS_ETAG + NEWLINE;
+							strRes = strRes + CITY_ETAG + foundContact.BusinessAddressCity + CITY_ETAG + NEWLINE;
+							strRes = strRes + COUNTRY_ETAG + foundContact.BusinessAddressCountry + COUNTRY_ETAG + NEWLINE;
+							strRes = strRes + STATE_ETAG + foundContact.BusinessAddressState + STATE_ETAG + NEWLINE;
+							strRes = strRes + ZIP_ETAG + foundContact.BusinessAddressPostalCode + ZIP_ETAG + NEWLINE;
+							strRes = strRes + PHONENUMBER_ETAG + foundContact.BusinessTelephoneNumber + PHONENUMBER_ETAG + NEWLINE;
+							strRes = strRes + DIRECTPHONE_ETAG + foundContact.HomeTelephoneNumber + DIRECTPHONE_ETAG + NEWLINE;
+							strRes = strRes + PERSONALEMAIL_ETAG + foundContact.Email2Address + PERSONALEMAIL_ETAG + NEWLINE;
+							strRes = strRes + B_MOBILENUMBER_ETAG + foundContact.MobileTelephoneNumber + B_MOBILENUMBER_ETAG + NEWLINE;
+							strRes = strRes + B_FAX_ETAG + foundContact.BusinessFaxNumber + B_FAX_ETAG + NEWLINE;
+							strRes = strRes + B_RECORDID_ETAG + foundContact.EntryID + B_RECORDID_ETAG + NEWLINE;
 
 							// Only the first section name is checked. If it contains "Outlook", it
 							// is recorded as the source.
@@ -755,7 +747,7 @@ namespace PxOutlookAddin
 							}
 
 							strRes = strRes + NEWLINE;
-							strRes = strRes + "[||||||||||||||||||||||||||||||||||||||||||||||||||||||||||]" + "\r\n";
+							strRes = strRes + "[||||||||||||||||||||||||||||||||||||||||||||||||||||||||||]" + NEWLINE;
 						}
 						else
 						{
@@ -780,7 +772,7 @@ namespace PxOutlookAddin
 							strRes = strRes + B_RECORDID_ETAG + B_RECORDID_ETAG + NEWLINE;
 							strRes = strRes + B_SOURCEINFO_ETAG + B_SOURCEINFO_ETAG + NEWLINE;
 							strRes = strRes + NEWLINE;
-							strRes = strRes + "[||||||||||||||||||||||||||||||||||||||||||||||||||||||||||]" + "\r\n";
+							strRes = strRes + "[||||||||||||||||||||||||||||||||||||||||||||||||||||||||||]" + NEWLINE;
 						}
 						// Name and company are reset so that values from one address never carry
 						// over to the next.
@@ -789,13 +781,9 @@ namespace PxOutlookAddin
 					}
 
 
-					int nLength = 0;
-
-					nLength = array_Emails.Length;
-
 					// The mode counts the addresses left after duplicates are removed, not the
 					// selected items.
-					if (nLength == 1)
+					if (array_Emails.Length == 1)
 					{
 						nMode = (int)eSelectedItemType.eSelectedSingleContact;
 					}
@@ -851,7 +839,7 @@ namespace PxOutlookAddin
 
 						strRes = strRes + NEWLINE;
 
-						strRes = strRes + "[||||||||||||||||||||||||||||||||||||||||||||||||||||||||||]" + "\r\n";
+						strRes = strRes + "[||||||||||||||||||||||||||||||||||||||||||||||||||||||||||]" + NEWLINE;
 
 
 						// Here the mode counts the selected items, so a selection that mixes types
@@ -878,10 +866,10 @@ namespace PxOutlookAddin
 		public string[] RemoveDuplicatesValue(String[] myList)
 		{
 			ArrayList newList = new ArrayList();
-			foreach (String item2 in myList)
+			foreach (String value in myList)
 			{
 
-				var item = item2.Trim();
+				var item = value.Trim();
 				if (!newList.Contains(item))
 					newList.Add(item);
 			}
@@ -889,9 +877,9 @@ namespace PxOutlookAddin
 			return (string[])newList.ToArray(typeof(string));
 		}
 
-		public string GetSubstringByString(string a, string b, string c)
+		public string GetSubstringByString(string strStart, string strEnd, string strText)
 		{
-			return c.Substring((c.IndexOf(a) + a.Length), (c.IndexOf(b) - c.IndexOf(a) - a.Length));
+			return strText.Substring((strText.IndexOf(strStart) + strStart.Length), (strText.IndexOf(strEnd) - strText.IndexOf(strStart) - strStart.Length));
 		}
 
 		public void ExtractContactInfoFromEmail(string strStr, ref string strName, ref string sCompany)
@@ -902,9 +890,7 @@ namespace PxOutlookAddin
 
 			if (array1[0].IndexOf(@"(") > -1 && array1[0].IndexOf(@")") > -1)
 			{
-				string s_Company = GetSubstringByString("(", ")", array1[0]);
-
-				sCompany = s_Company;
+				sCompany = GetSubstringByString("(", ")", array1[0]);
 
 				char[] del = new char[] { '(' };
 
@@ -913,9 +899,7 @@ namespace PxOutlookAddin
 				strStr = array2[0];
 			}
 
-			string sName = strStr;
-
-			strName = sName;
+			strName = strStr;
 		}
 
 		/// <summary>
@@ -931,20 +915,20 @@ namespace PxOutlookAddin
 
 			LRKey = Registry.LocalMachine;
 
-			RegistryKey LR_STD_STD_OpenExeKey = null;
+			RegistryKey LRPluginKey = null;
 
-			LR_STD_STD_OpenExeKey = LRKey.OpenSubKey(LEADRESEARCHER_STD_REGKEY_EX);
+			LRPluginKey = LRKey.OpenSubKey(LEADRESEARCHER_STD_REGKEY_EX);
 
-			if (LR_STD_STD_OpenExeKey == null)
+			if (LRPluginKey == null)
 			{
-				LR_STD_STD_OpenExeKey = LRKey.OpenSubKey(LEADRESEARCHER_STD_REGKEY_WOW64_EX);
+				LRPluginKey = LRKey.OpenSubKey(LEADRESEARCHER_STD_REGKEY_WOW64_EX);
 			}
 
-			if (LR_STD_STD_OpenExeKey != null)
+			if (LRPluginKey != null)
 			{
 				try
 				{
-					strInstallFolder = (String)LR_STD_STD_OpenExeKey.GetValue(strKey);
+					strInstallFolder = (String)LRPluginKey.GetValue(strKey);
 
 					if (strInstallFolder != null)
 					{
@@ -967,7 +951,7 @@ namespace PxOutlookAddin
 				}
 				finally
 				{
-					LR_STD_STD_OpenExeKey.Close();
+					LRPluginKey.Close();
 				}
 			}
 			else
