@@ -210,12 +210,12 @@ namespace TorteRa
             // inside its own catch block.
             try
             {
-                String sStack = sMessage;
-                sStack += "-";
-                sStack += objException.Message;
+                String sLogEntry = sMessage;
+                sLogEntry += "-";
+                sLogEntry += objException.Message;
                 if (m_objLog != null)
                 {
-                    m_objLog.WL(sStack);
+                    m_objLog.WL(sLogEntry);
 
                 }
             }
